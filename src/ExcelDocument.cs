@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Dial.ExcelLibrary.CellIterating;
 using Dial.ExcelLibrary.CellIterating.Abstractions;
@@ -110,14 +111,69 @@ namespace Dial.ExcelLibrary.Facializing
 
         public void Close() => ExcelLibraryModel.Close();
         
+        private ExcelDocument(ExcelLibraryModel excelLibraryModel) => InitializeExcelDocument(excelLibraryModel);
+
         /// <summary>
-        /// The clone first builds its own fresh model and stages, then swaps in this model; its
-        /// Read, Write and Metadata still use the fresh model, and disposing either object disposes
-        /// the shared model.
+        /// The clone's stages use this model; disposing either object disposes the shared model.
         /// </summary>
-        public object Clone() => new ExcelDocument { ExcelLibraryModel = ExcelLibraryModel };
+        public object Clone() => new ExcelDocument(ExcelLibraryModel);
 
         public void Dispose() => ExcelLibraryModel.Dispose();
 
+    }
+}
+
+namespace Dial.ExcelLibrary.Facializing.Abstractions
+{
+    public interface IExcelDocument : ICloneable, IDisposable
+    {
+        IGetCellStage Read { get; }
+        ISetCellStage Write { get; }
+        IIterator Iterator { get; }
+        IGetMetadata Metadata { get; }
+        void InitializeExcelDocument(ExcelLibraryModel excelLibraryModel);
+        void OpenDocument(string filepath);
+        void OpenDocument(MemoryStream memoryStream);
+        void AddWorksheet(string worksheetName);
+        void SelectWorksheetForProcessing(string worksheetName);
+        void SelectHeaderRowIndexForReadCellByHeader(uint headerRowIndex);
+        void InitializeIterator(bool rowWiseIteration = true);
+        bool TryRemoveColumn(uint columnIndex);
+        bool TryRemoveColumn(string headerName);
+        void SaveAs(string filepath);
+        byte[] SaveAsByteArray();
+        void Close();
+    }
+
+    public interface IGetCellStage
+    {
+        IGetValueStage FromCell(uint columnIndex, uint rowIndex);
+        IGetValueStage FromCell(string headerName, uint rowIndex);
+        IGetValueStage FromCell(string excelAddress);
+    }
+
+    public interface IGetValueStage
+    {
+        string TheValue();
+        bool TryReading(out string cellValue);
+    }
+
+    public interface ISetCellStage
+    {
+        ISetValueStage ToCell(uint columnIndex, uint rowIndex);
+        ISetValueStage ToCell(string excelAddress);
+    }
+
+    public interface ISetValueStage
+    {
+        void TheValue(string value);
+        void TheValue(double value);
+        void TheValue(DateTime value);
+        void TheValue(bool value);
+    }
+
+    public interface IGetMetadata
+    {
+        int GetRowsCount();
     }
 }

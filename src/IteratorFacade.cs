@@ -12,7 +12,7 @@ namespace Dial.ExcelLibrary.Facializing
         public IteratorFacade(ExcelLibraryModel excelLibraryModel, IRowOperator rowOperator, bool rowWiseIteration)
         {
             _iterator = new WorksheetIterator(excelLibraryModel, rowOperator, rowWiseIteration);
-            // Copies the address eagerly; it is only refreshed by MoveNext.
+            // Copies the address eagerly; it is refreshed by MoveNext and Reset.
             CurrentExcelAddress = _iterator.CurrentExcelAddress;
         }
 
@@ -26,10 +26,10 @@ namespace Dial.ExcelLibrary.Facializing
             CurrentExcelAddress = _iterator.CurrentExcelAddress;
         }
 
-        /// <summary>
-        /// Reset does not refresh CurrentExcelAddress, which keeps the last position until the next
-        /// MoveNext.
-        /// </summary>
-        public void Reset() => _iterator.Reset();
+        public void Reset()
+        {
+            _iterator.Reset();
+            CurrentExcelAddress = _iterator.CurrentExcelAddress;
+        }
     }
 }
