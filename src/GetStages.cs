@@ -63,8 +63,8 @@ namespace Dial.ExcelLibrary.Facializing
         /// </summary>
         public string TheValue()
         {
-            TryReading(out var celValue);
-            return celValue;
+            TryReading(out var cellValue);
+            return cellValue;
         }
 
         /// <summary>
