@@ -51,7 +51,7 @@ namespace Dial.ExcelLibrary.Facializing
         public void InitializeExcelDocument(ExcelLibraryModel excelLibraryModel)
         {
             ExcelLibraryModel = excelLibraryModel;
-            //initialize typeConverter to convert all data types
+            //initialize representationConverter to convert all data types
             _representationConverter = new RepresentationConverter();
 
             //initialize CellReader for stage Read()
